@@ -50,7 +50,7 @@ namespace ESO_Repair_Tool
             {
                 Console.WriteLine("Error: " + e.ToString());
                 // Keeps the console open so the error stays visible until Enter is pressed.
-                var returnconsole = Console.ReadLine();
+                Console.ReadLine();
             }
         }
         
